@@ -21,6 +21,7 @@ public static class Scenes
 	{
 		var menu = Ui("Menu", null, 0, 0, 1080, 1920, typeof(UISounds), typeof(TargetFrameRate), typeof(StartController));
 		menu.GetComponent<TargetFrameRate>().targetFrameRate = 60;
+		menu.GetComponent<AudioSource>().clip = new AudioClip { name = "Click", length = 0.2f };
 		var start = menu.GetComponent<StartController>();
 		start.fraglimit = Picker("Fraglimit", menu.transform, 0, 200, "5", "10", "15", "20", "25", "30");
 		start.fraglimit.onIndexChanged.AddListener(start.FraglimitChanged);
