@@ -184,11 +184,12 @@ public static class Scenes
 		hud.respawn = Label("Respawn", root.transform, 0, 0, "Fragged").gameObject;
 		Button("Button", hud.respawn.transform, 0, -100, player.GetComponent<Health>().Respawn);
 		// Shown from the start but clear: HUD.ShowResult fills it in.
-		hud.result = Ui("Result", root.transform, 0, 0, 1080, 960, typeof(EmptyGraphic)).GetComponent<Graphic>();
+		hud.result = Ui("Result", root.transform, 0, 0, 1080, 960, typeof(Image)).GetComponent<Graphic>();
 		hud.result.color = new Color(0, 0, 0, 0);
 		Label("Text", hud.result.transform, 0, 0, "");
 		Button("Menu", hud.result.transform, 0, -100, judge.Menu).SetActive(false);
-		var pause = Ui("Pause", root.transform, 0, 0, 1080, 960, typeof(EmptyGraphic));
+		var pause = Ui("Pause", root.transform, 0, 0, 1080, 960, typeof(Image));
+		pause.GetComponent<Image>().color = new Color(0, 0, 0, 0.5f);
 		Button("Resume", pause.transform, 0, 100, judge.Resume);
 		Button("Menu", pause.transform, 0, -100, judge.Menu);
 		pause.SetActive(false);

@@ -187,11 +187,6 @@ namespace UnityEngine.UI
 	{
 		internal readonly List<UIVertex> vertices = new List<UIVertex>();
 
-		public int currentVertCount
-		{
-			get { return vertices.Count; }
-		}
-
 		public void Clear()
 		{
 			vertices.Clear();
@@ -257,6 +252,10 @@ namespace UnityEngine.UI
 	}
 
 	public abstract class MaskableGraphic : Graphic
+	{
+	}
+
+	public class Image : MaskableGraphic
 	{
 	}
 
