@@ -43,7 +43,7 @@ public class WeaponTests : Play
 		Run("down " + Joystick + " 0 0", "drag " + Joystick + " 0 8", "wait 1");
 		Assert.Equal(-5.0f, position.z, 2);
 
-		Run("down " + Joystick + "/Stick 100 100", "drag " + Joystick + "/Stick 0 0", "drag " + Joystick + " 0 500", "wait 1");
+		Run("down " + Joystick + "/Base 78 0", "drag " + Joystick + "/Base 0 0", "drag " + Joystick + " 0 500", "wait 1");
 		Assert.Equal(0.0f, position.z, 1);
 		Assert.Equal(new Vector3(-270, -400, 0).ToString(), GameObject.Find(Joystick + "/Stick").transform.position.ToString());
 	}
