@@ -198,7 +198,8 @@ public static class Scenes
 
 	private static Weapon Gun(string name, Transform parent, Transform target, Weapon.Model model, Weapon.Ammo ammo, int ammoPerShot, int damage, float period, float knockback)
 	{
-		var weapon = Make(name, parent, typeof(Weapon)).GetComponent<Weapon>();
+		// WeaponSnap's hand anchors stay unset: there is no weapon model to hold.
+		var weapon = Make(name, parent, typeof(Weapon), typeof(WeaponSnap)).GetComponent<Weapon>();
 		weapon.model = model;
 		weapon.ammo = ammo;
 		weapon.ammoPerShot = ammoPerShot;
