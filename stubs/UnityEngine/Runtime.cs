@@ -173,15 +173,10 @@ namespace UnityEngine
 
 		public void Stop(bool withChildren = true)
 		{
-			foreach (var system in withChildren ? GetComponentsInChildren() : new[] { this })
+			foreach (var system in withChildren ? Engine.Tree(gameObject).SelectMany(o => o.GetComponents<ParticleSystem>()) : new[] { this })
 			{
 				system.isPlaying = false;
 			}
-		}
-
-		private IEnumerable<ParticleSystem> GetComponentsInChildren()
-		{
-			return Engine.Tree(gameObject).SelectMany(o => o.GetComponents<ParticleSystem>());
 		}
 	}
 }
