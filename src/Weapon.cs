@@ -119,14 +119,14 @@ public class Weapon : MonoBehaviour
 				break;
 			}
 		}
-		var trail = (Trail)Instantiate(this.trail, muzzle.position,
+		var trail = Instantiate(this.trail, muzzle.position,
 			Quaternion.FromToRotation(Vector3.forward, direction));
 		trail.hit = endPoint;
 	}
 
 	private void ShootProjectile(float multiplier)
 	{
-		var projectile = (Projectile)Instantiate(this.projectile, muzzle.position,
+		var projectile = Instantiate(this.projectile, muzzle.position,
 			Quaternion.LookRotation(direction, Vector3.up));
 		projectile.owner = owner;
 		projectile.damage = Mathf.FloorToInt(damage * multiplier);
