@@ -15,7 +15,7 @@ public class PlayerPrefsX
 	
 	public static bool GetBool(string key)
 	{
-		return PlayerPrefs.GetInt(key) != 0 ? true : false;
+		return PlayerPrefs.GetInt(key) != 0;
 	}
 	
 	public static bool GetBool(string key, bool defaultValue)
