@@ -82,8 +82,7 @@ public class Host
 
 	private static void Wait(float seconds)
 	{
-		var step = Application.targetFrameRate > 0 ? 1.0f / Application.targetFrameRate : 1.0f / 60.0f;
-		for (int i = Mathf.RoundToInt(seconds / step); i > 0; i--)
+		for (int i = Mathf.RoundToInt(seconds / Engine.frameTime); i > 0; i--)
 		{
 			Engine.Frame();
 		}
