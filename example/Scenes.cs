@@ -99,7 +99,7 @@ public static class Scenes
 	{
 		var player = Make("Player " + (index + 1), null, typeof(CharacterController), typeof(Health), typeof(Inventory), typeof(PlayerController), typeof(Test));
 		player.tag = "Player";
-		player.layer = 8 + index;
+		player.layer = LayerMask.NameToLayer(index == 0 ? "Player A" : "Player B");
 		var inventory = player.GetComponent<Inventory>();
 		inventory.startWeapons = new[] { 1, 1, 1 };
 		inventory.startAmmo = new[] { 5, 10 };
